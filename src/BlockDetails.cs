@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BlockDetails : MonoBehaviour
+{
+    public float value;
+    public string alternate;
+}

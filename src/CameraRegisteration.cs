@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CameraRegisteration : MonoBehaviour
+{
+    // Start is called before the first frame update
+
+    void Start()
+    {
+        Chunk.mainCamera = gameObject;
+    }
+}

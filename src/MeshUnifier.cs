@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MeshUnifier : MonoBehaviour
+{
+    public GameObject meshRoot;
+
+}

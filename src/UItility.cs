@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UItility : MonoBehaviour
+{
+    public void Toggle(GameObject obj)
+    {
+        obj.SetActive(!obj.activeSelf);
+    }
+}
