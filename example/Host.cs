@@ -28,7 +28,7 @@ public static class Host
         string[] held = keys.Split('+');
         foreach (string key in held) Engine.KeysHeld.Add(key);
         Frames(frames);
-        foreach (string key in held) Engine.KeysHeld.Remove(key);
+        foreach (string key in held) Engine.Release(key);
     }
 
     static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);

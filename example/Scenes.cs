@@ -92,7 +92,7 @@ public static class Scenes
         overlordObject.AddComponent<SaveCaptain>();
 
         GameObject player = new GameObject("Player");
-        player.transform.position = new Vector3(7.5f, 3, 7.5f);
+        player.transform.position = new Vector3(7, 3, 7);
         CharacterController body = player.AddComponent<CharacterController>();
         body.radius = 0.4f;
         body.height = 1.8f;

@@ -59,6 +59,14 @@ namespace StandIn
             Time.timeScale = 1;
             Time.time = 0;
             Time.deltaTime = 0;
+            UnityEngine.Random.InitState(0);
+        }
+
+        // Lets a key go, so that pressing it again in the next frame counts as a new press.
+        public static void Release(string key)
+        {
+            KeysHeld.Remove(key);
+            heldBefore.Remove(key);
         }
 
         public static List<GameObject> SceneObjects() => sceneObjects.Where(g => !g.destroyed).OrderBy(g => g.id).ToList();
