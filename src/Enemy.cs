@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using TMPro;
 
-public class Enemy : MonoBehaviour
+public class Enemy : MonoBehaviour, PeriodicSaver
 {
     public static GameObject target;
     [SerializeField] protected float health = 10;
@@ -25,6 +25,7 @@ public class Enemy : MonoBehaviour
         SaveManager.Register(Save);
     }
     protected void Update() {
+        ((PeriodicSaver)this).TrySave();
         if(health <= 0) Die();
 
         if(((Vector4)(initColor - renderer.material.color)).magnitude < 0.1){

@@ -1,7 +1,7 @@
 using System.IO;
 using UnityEngine;
 
-public class Overlord : MonoBehaviour
+public class Overlord : MonoBehaviour, PeriodicSaver
 {
     [Header("Day/Night Cycle")]
     public float secondsPerDay;
@@ -61,6 +61,7 @@ public class Overlord : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        ((PeriodicSaver)this).TrySave();
         if(!paused)
         {
             if(sun.transform.rotation.eulerAngles.x > 180)

@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 
-public class Player : MonoBehaviour
+public class Player : MonoBehaviour, PeriodicSaver
 {
     [SerializeField] private int health;
     private int maxHealth;
@@ -34,6 +34,7 @@ public class Player : MonoBehaviour
     // Update is called once per frame
     void Update() 
     {
+        ((PeriodicSaver)this).TrySave();
         // On death it saves everything and then loads scene 1; this check repeats every frame for
         // as long as health stays at zero or below.
         if (health <= 0) {

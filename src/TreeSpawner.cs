@@ -66,6 +66,7 @@ public class TreeSpawner : MonoBehaviour
 
     private static void SpawnBush(Block origin)
     {
+        origin.gameObject.SetActive(true);
         origin.SetBlock("bush");
     }
 

@@ -1,0 +1,102 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class WorldTests : GameTest
+{
+    [Fact]
+    public void NewWorldCountsUpGeneratesTerrainBySeedAndShowsTheHud()
+    {
+        string loading = Play("click new countryside", "wait 4", "show");
+        Assert.Contains("LoadingText: Loading . . . ", loading);
+        Assert.DoesNotContain("Health", loading);
+        Play("wait 20");
+        Assert.True(Spawner.finishedLoading);
+        Assert.False(Overlord.paused);
+        Assert.Equal(Spawner.seed.ToString(), File.ReadAllText(SaveFile("worldInfo.chicken")));
+        Assert.Contains("Health: Health: 10", Play("show"));
+        for (int x = 0; x < 15; x++)
+        {
+            for (int z = 0; z < 15; z++)
+            {
+                int round = (int)ChunkBlocks.GetPerlinValue(x, z), ground = round - Spawner.instance.chunksY * 5;
+                string top = BlockAt(x, ground, z).typeName;
+                Assert.Equal(round <= ChunkBlocks.waterLevel + 1 ? "sand" : "grass", top);
+                Block above = BlockAt(x, ground + 1, z);
+                Assert.True(!above.gameObject.activeSelf || above.typeName == "water4" || new[] { "palm wood", "wood", "leaves", "bush" }.Contains(above.typeName));
+                Assert.Contains(BlockAt(x, ground - 5, z).typeName, new[] { "stone", "metal" });
+            }
+        }
+        Assert.Contains(All<Block>(), b => b.typeName == "palm wood");
+    }
+
+    [Fact]
+    public void MountainWorldShowsItsBushesAndTrees()
+    {
+        NewWorld("mountain");
+        Block[] blocks = All<Block>();
+        Assert.Contains(blocks, b => b.typeName == "snow");
+        Assert.Contains(blocks, b => b.typeName == "wood");
+        Assert.Contains(blocks, b => b.typeName == "bush");
+        Assert.All(blocks.Where(b => b.typeName == "bush"), b => Assert.True(b.gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void FarOrBuriedChunksHideTheirRenderersAndShowThemAgain()
+    {
+        NewWorld();
+        Chunk deep = Spawner.instance.GetChunk(2, 12, 2);
+        Assert.All(deep.GetComponentsInChildren<Renderer>(), r => Assert.False(r.enabled));
+        Player.transform.position = deep.transform.position + new Vector3(2, 12, 2);
+        Play("wait 1");
+        Assert.All(deep.GetComponentsInChildren<Renderer>(), r => Assert.True(r.enabled));
+    }
+
+    [Fact]
+    public void MiningAtAChunkFaceExposesTheNeighbourOnThatSideAndWakesWater()
+    {
+        NewWorld();
+        Chunk chunk = Spawner.instance.GetChunk(1, 10, 1);
+        Chunk[] neighbours = { Spawner.instance.GetChunk(1, 10, 0), Spawner.instance.GetChunk(1, 10, 2), Spawner.instance.GetChunk(0, 10, 1), Spawner.instance.GetChunk(2, 10, 1) };
+        foreach (Chunk c in neighbours) c.Hide();
+        chunk.GetBlock(2, 2, 0).Mine();
+        Assert.Equal(new[] { true, false, false, false }, neighbours.Select(c => c.exposed));
+        chunk.GetBlock(4, 2, 4).Mine();
+        Assert.Equal(new[] { true, true, false, true }, neighbours.Select(c => c.exposed));
+
+        Block cell = chunk.GetBlock(2, 3, 3);
+        cell.Place("water4");
+        Play("wait 40");
+        Water water = cell.GetComponentInChildren<Water>();
+        Assert.False(water.isExposed);
+        chunk.GetBlock(2, 2, 3).Mine();
+        Assert.True(water.isExposed);
+    }
+
+    static BlockChange Change(params string[] codes) => new BlockChange { exposed = true, changeCodes = new List<string>(codes) };
+
+    [Fact]
+    public void StructuresTurnAndCrossChunkBorders()
+    {
+        NewWorld();
+        Chunk chunk = Spawner.instance.GetChunk(1, 1, 1);
+        chunk.ApplyAlternateChanges(Change("1/0/0/place: wood/90"), Vector3.zero, 1);
+        Assert.Equal("wood", chunk.GetBlock(0, 0, 3).typeName);
+        Assert.Equal(90, chunk.GetBlock(0, 0, 3).transform.rotation.eulerAngles.y, 2);
+        chunk.ApplyAlternateChanges(Change("1/0/0/place: planks/0"), Vector3.zero, -1);
+        Assert.Equal("planks", chunk.GetBlock(4, 0, 1).typeName);
+        chunk.ApplyAlternateChanges(Change("4/0/0/place: stick/0", "0/5/0/place: dirt/0"), new Vector3(1, 1, 0), 0);
+        Assert.Equal("stick", Spawner.instance.GetChunk(2, 1, 1).GetBlock(0, 1, 0).typeName);
+        Assert.Equal("dirt", Spawner.instance.GetChunk(1, 0, 1).GetBlock(1, 1, 0).typeName);
+
+        Block block = chunk.GetBlock(3, 3, 3);
+        block.Place("wood", 180);
+        block.Place("planks");
+        Play("quit");
+        string saved = File.ReadAllText(SaveFile("worldSaves/Chunk.1.1.1.savedata"));
+        Assert.Contains("3/3/3/place: planks/0", saved);
+        Assert.DoesNotContain("wood/180", saved);
+    }
+}
