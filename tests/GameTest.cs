@@ -17,6 +17,7 @@ public abstract class GameTest
     {
         Environment.SetEnvironmentVariable("GAME_SAVE_DIR", saves);
         Console.SetError(TextWriter.Null);
+        PlayerInventory.ClearCrafting();
         Host.Start();
     }
 
