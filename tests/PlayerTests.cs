@@ -72,3 +72,57 @@ public class PlayerTests : GameTest
         Assert.Contains("attack", held.GetComponent<Animator>().triggers);
     }
 }
+
+public class HealthTests : GameTest
+{
+    [Fact]
+    public void DamageFlashesATorchHealsAndDeathSavesAndEndsTheGame()
+    {
+        NewWorld();
+        PlaceUnderfoot("torch");
+        Player.Damage(3);
+        string hurt = Play("wait 1", "show");
+        Assert.Contains("Health: Health: 7", hurt);
+        Assert.Contains("HitEffect: [flash 0.", hurt);
+        Play("wait 62");
+        Assert.Equal(8, Player.GetHealth());
+        Play("wait 200");
+        Assert.Equal(10, Player.GetHealth());
+
+        ScoreManager.AddScore(3);
+        Player.Damage(10);
+        string over = Play("wait 2", "show");
+        Assert.Equal(1, StandIn.Engine.ActiveScene);
+        Assert.Contains("Score: Score:  | 3", over);
+        Assert.Contains("\"health\":0", System.IO.File.ReadAllText(SaveFile("PlayerData.savedata")));
+        Assert.DoesNotContain("continue", Play("click menu", "wait 1", "show"));
+    }
+
+    [Fact]
+    public void FallingBelowTheWorldKills()
+    {
+        NewWorld();
+        Player.transform.position = new Vector3(7, -80, 7);
+        Play("wait 3");
+        Assert.Equal(1, StandIn.Engine.ActiveScene);
+    }
+}
+
+public class HudTests : GameTest
+{
+    [Fact]
+    public void FpsCrosshairAndPanelToggle()
+    {
+        NewWorld();
+        Assert.Contains("FPS: FPS: 29 |  Average FPS: 29", Play("show"));
+        Give("pickaxe");
+        Play("look 0 90", "key mouse 0");
+        Rotator crosshair = All<Rotator>()[0];
+        Assert.Equal(600, crosshair.rot.y, 1);
+        Play("wait 10");
+        Assert.Equal(0, crosshair.rot.y);
+        Play("key tab");
+        Assert.Contains("Label: mode", Play("show"));
+        Assert.DoesNotContain("Label: mode", Play("click recipes", "show"));
+    }
+}
