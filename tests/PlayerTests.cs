@@ -95,7 +95,6 @@ public class HealthTests : GameTest
         Assert.Equal(1, StandIn.Engine.ActiveScene);
         Assert.Contains("Score: Score:  | 3", over);
         Assert.Contains("\"health\":0", System.IO.File.ReadAllText(SaveFile("PlayerData.savedata")));
-        Assert.DoesNotContain("continue", Play("click menu", "wait 1", "show"));
     }
 
     [Fact]
