@@ -99,4 +99,43 @@ public class WorldTests : GameTest
         Assert.Contains("3/3/3/place: planks/0", saved);
         Assert.DoesNotContain("wood/180", saved);
     }
+
+    static void Put(int x, int y, int z, string type) => BlockAt(x, y, z).Place(type);
+
+    [Fact]
+    public void WaterFallsMergesSoaksSpreadsAndFloatsThePlayer()
+    {
+        NewWorld();
+        Put(1, 0, 1, "stone");
+        Put(1, 2, 1, "water1");
+        Put(5, 0, 5, "stone");
+        foreach (int d in new[] { -1, 1 })
+        {
+            Put(5 + d, 1, 5, "stone");
+            Put(5, 1, 5 + d, "stone");
+        }
+        Put(5, 1, 5, "water3");
+        Put(5, 2, 5, "water2");
+        Put(9, 0, 9, "dirt");
+        Put(9, 1, 9, "water1");
+        foreach (int d in new[] { -1, 0, 1 })
+        {
+            Put(13 + d, 0, 2, "stone");
+            Put(13, 0, 2 + d, "stone");
+        }
+        Put(13, 1, 2, "water2");
+        Play("wait 120");
+        Assert.False(BlockAt(1, 2, 1).gameObject.activeSelf);
+        Assert.Equal("water1", BlockAt(1, 1, 1).typeName);
+        Assert.Equal("water4", BlockAt(5, 1, 5).typeName);
+        Assert.Equal("water1", BlockAt(5, 2, 5).typeName);
+        Assert.Equal("clay", BlockAt(9, 0, 9).typeName);
+        Assert.False(BlockAt(9, 1, 9).gameObject.activeSelf);
+        Assert.Equal("water1", BlockAt(13, 1, 2).typeName);
+        Assert.Equal("water1", BlockAt(13, 1, 3).typeName);
+
+        Player.transform.position = new Vector3(5, 1.2f, 5);
+        Play("wait 2");
+        Assert.True(Player.GetComponent<FirstPersonMovement>().inWater);
+    }
 }
