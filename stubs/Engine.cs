@@ -20,7 +20,7 @@ namespace StandIn
         public static readonly Dictionary<string, float> Axes = new Dictionary<string, float>();
         public static bool Quitting { get; private set; }
         public static int ActiveScene { get; private set; } = -1;
-        public static int FrameCount { get; private set; }
+        static int FrameCount;
 
         static bool building;
         static int quiet;

@@ -14,7 +14,6 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) : this(x, y, 0) { }
 
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
@@ -183,7 +182,6 @@ namespace UnityEngine
         public const float Deg2Rad = MathF.PI / 180;
         public const float Rad2Deg = 180 / MathF.PI;
         public static int Min(int a, int b) => Math.Min(a, b);
-        public static float Min(float a, float b) => Math.Min(a, b);
         public static float Pow(float f, float p) => MathF.Pow(f, p);
         public static float Clamp(float v, float min, float max) => Math.Clamp(v, min, max);
 

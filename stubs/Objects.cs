@@ -23,7 +23,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object o) => o is Object other ? this == other : o == null && !this;
         public override int GetHashCode() => id;
-        public override string ToString() => name;
 
         public static void Destroy(Object o) => Engine.Destroy(o);
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, null);
@@ -53,7 +52,6 @@ namespace UnityEngine
         bool active = true, live = true;
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -177,7 +175,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(System.Collections.IEnumerator routine) => Engine.StartCoroutine(this, routine);
     }
 
-    public class Transform : Component, IEnumerable<Transform>
+    public class Transform : Component
     {
         Vector3 localPos, worldPos, localScl = Vector3.one, worldScl = Vector3.one;
         Quaternion localRot = Quaternion.identity, worldRot = Quaternion.identity;
@@ -187,7 +185,6 @@ namespace UnityEngine
 
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
         public Transform root => parentTransform == null ? this : parentTransform.root;
-        public int childCount => children.Count;
 
         public Vector3 position
         {
@@ -203,10 +200,9 @@ namespace UnityEngine
         public Quaternion localRotation { get { return localRot; } set { localRot = value; Recompute(); } }
         public Vector3 localScale { get { return localScl; } set { localScl = value; Recompute(); } }
         public Vector3 lossyScale => worldScl;
-        public Vector3 eulerAngles { get { return worldRot.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 eulerAngles => worldRot.eulerAngles;
         public Vector3 forward => worldRot * Vector3.forward;
         public Vector3 up => worldRot * Vector3.up;
-        public Vector3 right => worldRot * Vector3.right;
 
         void Recompute()
         {
@@ -258,9 +254,6 @@ namespace UnityEngine
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
         public void LookAt(Vector3 target) => rotation = Quaternion.LookRotation(target - worldPos, Vector3.up);
         public void LookAt(Transform target) => LookAt(target.position);
-
-        public IEnumerator<Transform> GetEnumerator() => new List<Transform>(children).GetEnumerator();
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     [AttributeUsage(AttributeTargets.Field)]

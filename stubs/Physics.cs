@@ -65,15 +65,13 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public bool useGravity = true;
-        public float mass = 1;
-        public void AddForce(Vector3 force) => velocity += force / mass * Time.deltaTime;
+        public void AddForce(Vector3 force) => velocity += force * Time.deltaTime;
     }
 
     public class Collision
     {
         public Collider collider;
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public struct RaycastHit

@@ -184,7 +184,7 @@ public class EnemyTests : GameTest
         Overlord.Drop("wood", Player.transform.position + new Vector3(0, 0, 3));
         Overlord.Drop("stick", new Vector3(1, -25, 13));
         Play("wait 30");
-        Assert.All(All<DroppedItem>(), d => Assert.Equal(1, d.transform.childCount));
+        Assert.All(All<DroppedItem>(), d => Assert.Equal(2, d.GetComponentsInChildren<Transform>().Length));
         Play("hold 20 w");
         Assert.Equal(new[] { "wood" }, Items.items);
         Play("quit");
