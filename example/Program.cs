@@ -1,4 +1,4 @@
-// Starts the game at the menu and reads one command a line from standard input (see README.md).
+// The example host's entry point (not Unity): starts the game at the menu and reads one command a line from standard input (see README.md).
 using System;
 using StandIn;
 
