@@ -212,7 +212,7 @@ namespace UnityEngine
                 if (rb.destroyed || !rb.gameObject.activeInHierarchy) continue;
                 if (rb.useGravity) rb.velocity += new Vector3(0, -9.81f, 0) * dt;
                 Vector3 motion = rb.velocity * dt;
-                Collider solid = rb.GetComponentsInChildren<Collider>().FirstOrDefault(c => !c.isTrigger && c.gameObject == rb.gameObject);
+                Collider solid = rb.gameObject.components.OfType<Collider>().FirstOrDefault(c => !c.isTrigger);
                 if (solid == null)
                 {
                     rb.transform.position += motion;
