@@ -21,6 +21,8 @@ namespace StandIn
         public static bool Quitting { get; private set; }
         public static int ActiveScene { get; private set; } = -1;
         static int FrameCount;
+        // The frame whose Start messages have run before its input is read (see Begin).
+        static MonoBehaviour[] begun;
 
         static bool building;
         static int quiet;
@@ -51,6 +53,7 @@ namespace StandIn
             Unload();
             pendingScene = -1;
             pendingOperation = null;
+            begun = null;
             Quitting = false;
             ActiveScene = -1;
             KeysHeld.Clear();
@@ -215,6 +218,7 @@ namespace StandIn
             }
             if (pendingOperation != null) pendingOperation.isDone = true;
             pendingOperation = null;
+            Begin();
         }
 
         internal static void LoadLater(int index, AsyncOperation operation)
@@ -223,22 +227,31 @@ namespace StandIn
             pendingOperation = operation;
         }
 
-        public static void Frame()
+        // Opens the next frame up to its Start messages; a loaded scene does so at once, so that no
+        // input reaches it before its Start has run.
+        static void Begin()
         {
             FrameCount++;
             Time.deltaTime = FrameStep * Time.timeScale;
             Time.time += Time.deltaTime;
-            Input.held = new HashSet<string>(KeysHeld);
-            Input.down = new HashSet<string>(KeysHeld.Where(k => !heldBefore.Contains(k)));
-            Input.mousePosition += new Vector3(Input.GetAxisRaw("Mouse X"), Input.GetAxisRaw("Mouse Y"), 0);
-
-            MonoBehaviour[] snapshot = ticking.ToArray();
-            foreach (MonoBehaviour mb in snapshot)
+            begun = ticking.ToArray();
+            foreach (MonoBehaviour mb in begun)
             {
                 if (mb.destroyed || !mb.awoken || mb.started || !mb.enabled || !mb.gameObject.activeInHierarchy) continue;
                 mb.started = true;
                 Send(mb, "Start");
             }
+        }
+
+        public static void Frame()
+        {
+            if (begun == null) Begin();
+            MonoBehaviour[] snapshot = begun;
+            begun = null;
+            Input.held = new HashSet<string>(KeysHeld);
+            Input.down = new HashSet<string>(KeysHeld.Where(k => !heldBefore.Contains(k)));
+            Input.mousePosition += new Vector3(Input.GetAxisRaw("Mouse X"), Input.GetAxisRaw("Mouse Y"), 0);
+
             foreach (MonoBehaviour mb in snapshot)
             {
                 if (mb.started && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy) Send(mb, "Update");

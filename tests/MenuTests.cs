@@ -22,10 +22,11 @@ public class MenuTests : GameTest
     [Fact]
     public void ContinueIsHiddenWhenTheSavedPlayerIsDeadAndQuitCloses()
     {
-        Assert.Contains("Label: continue", Play("wait 1", "show"));
+        Assert.Contains("Label: continue", Play("show"));
         File.WriteAllText(SaveFile("PlayerData.savedata"), "{\"health\":0}");
         Restart();
-        Assert.DoesNotContain("continue", Play("wait 1", "show"));
+        Assert.DoesNotContain("continue", Play("show"));
+        Assert.Equal("no button: continue\n", Play("click continue"));
         Play("click quit");
         Assert.True(Engine.Quitting);
     }

@@ -95,6 +95,8 @@ public class HealthTests : GameTest
         Assert.Equal(1, StandIn.Engine.ActiveScene);
         Assert.Contains("Score: Score:  | 3", over);
         Assert.Contains("\"health\":0", System.IO.File.ReadAllText(SaveFile("PlayerData.savedata")));
+        Assert.DoesNotContain("continue", Play("click menu", "show"));
+        Assert.Equal("no button: continue\n", Play("click continue"));
     }
 
     [Fact]
