@@ -127,8 +127,8 @@ public class PlayerInventory : MonoBehaviour
     }
     public void ChangeOffset(int howMuch){
         offset += howMuch;
+        if((offset * 12 ) >= inventory.ItemCount()) offset--;
         if(offset < 0) offset = 0;
-        if((offset * 12 ) > inventory.ItemCount()) offset--;
         RefreshInventory();
     }
     public static bool ContainsItem(string i){

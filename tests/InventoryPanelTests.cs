@@ -33,6 +33,8 @@ public class InventoryPanelTests : GameTest
         Restart();
         Play("click continue", "wait 20");
         Assert.Equal(kept, Items.items);
+        PlayerInventory.StaticRemoveItem("stick");
+        Assert.Contains("Name: stone", Play("key tab", "key d", "show"));
     }
 
     [Fact]
