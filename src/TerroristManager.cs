@@ -22,33 +22,33 @@ public class TerroristManager : MonoBehaviour
         }
         List<Block> blocks = new List<Block>();
         Block b = block.GetAdjacent(new Vector3(0f,0f,1));
-        if(b != null && b.gameObject.activeSelf && b.gameObject.GetComponent<Durable>() == null)
+        if(b != null && b.gameObject.activeSelf && b.gameObject.GetComponentInChildren<Durable>() == null)
         {
             blocks.Add(b);
         }
 
         b = block.GetAdjacent(new Vector3(0f,0f,-1));
-        if(b != null && b.gameObject.activeSelf && b.gameObject.GetComponent<Durable>() == null)
+        if(b != null && b.gameObject.activeSelf && b.gameObject.GetComponentInChildren<Durable>() == null)
         {
             blocks.Add(b);
         }
         b = block.GetAdjacent(new Vector3(0f,1,0f));
-        if(b != null && b.gameObject.activeSelf && b.gameObject.GetComponent<Durable>() == null)
+        if(b != null && b.gameObject.activeSelf && b.gameObject.GetComponentInChildren<Durable>() == null)
         {
             blocks.Add(b);
         }
         b = block.GetAdjacent(new Vector3(0f,-1,0f));
-        if(b != null && b.gameObject.activeSelf && b.gameObject.GetComponent<Durable>() == null)
+        if(b != null && b.gameObject.activeSelf && b.gameObject.GetComponentInChildren<Durable>() == null)
         {
             blocks.Add(b);
         }
         b = block.GetAdjacent(new Vector3(1,0f,0f));
-        if(b != null && b.gameObject.activeSelf && b.gameObject.GetComponent<Durable>() == null)
+        if(b != null && b.gameObject.activeSelf && b.gameObject.GetComponentInChildren<Durable>() == null)
         {
             blocks.Add(b);
         }
         b = block.GetAdjacent(new Vector3(-1,0f,0f));
-        if(b != null && b.gameObject.activeSelf && b.gameObject.GetComponent<Durable>() == null)
+        if(b != null && b.gameObject.activeSelf && b.gameObject.GetComponentInChildren<Durable>() == null)
         {
             blocks.Add(b);
         }

@@ -164,17 +164,21 @@ public class EnemyTests : GameTest
     {
         NewWorld();
         Vector3 p = Below(Player).transform.position;
-        Block stone = BlockAt(p.x, p.y - 6, p.z), sand = BlockAt(p.x + 4, p.y, p.z);
+        Block stone = BlockAt(p.x, p.y - 6, p.z), sand = BlockAt(p.x + 4, p.y, p.z), sandOnStone = BlockAt(p.x, p.y - 1, p.z);
         TerroristManager.Bomb(stone, 1);
         Play("wait 10");
         Assert.True(stone.gameObject.activeSelf);
         TerroristManager.Bomb(stone, 2);
         TerroristManager.Bomb(sand, 2);
+        TerroristManager.Bomb(sandOnStone, 2);
         Play("wait 10");
         Assert.False(stone.gameObject.activeSelf);
         Assert.True(BlockAt(p.x, p.y - 7, p.z).gameObject.activeSelf);
         Assert.False(sand.gameObject.activeSelf);
         Assert.False(BlockAt(p.x + 4, p.y - 1, p.z).gameObject.activeSelf);
+        Assert.False(BlockAt(p.x + 1, p.y - 1, p.z).gameObject.activeSelf);
+        Assert.True(BlockAt(p.x, p.y - 2, p.z).gameObject.activeSelf);
+        Assert.True(BlockAt(p.x - 1, p.y - 1, p.z).gameObject.activeSelf);
     }
 
     [Fact]
