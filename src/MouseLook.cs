@@ -1,7 +1,8 @@
 /*
  * The first-person look: while active it locks the cursor, turns the player's body about its up
  * axis with "Mouse X" and tilts this camera with "Mouse Y", from straight up to straight down.
- * Overlord.Pause and Resume switch it through the static active flag.
+ * Overlord.Pause and Resume switch it through the static active flag; while off it frees the
+ * cursor for the inventory panel.
  */
 using UnityEngine;
 
@@ -17,6 +18,7 @@ public class MouseLook : MonoBehaviour
     {
         if(!active)
         {
+            Cursor.lockState = CursorLockMode.None;
             return;
         }
         Cursor.lockState = CursorLockMode.Locked;

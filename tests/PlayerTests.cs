@@ -19,7 +19,9 @@ public class PlayerTests : GameTest
         Assert.True(Player.transform.position.y > ground + 0.5f);
         Play("look 0 -500");
         Assert.Equal(-1, Chunk.mainCamera.transform.forward.y, 3);
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
         Play("key tab", "look 90 500");
+        Assert.Equal(CursorLockMode.None, Cursor.lockState);
         Assert.Equal(-1, Chunk.mainCamera.transform.forward.y, 3);
         Assert.Equal(1, Player.transform.forward.x, 3);
     }
