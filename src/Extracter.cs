@@ -33,9 +33,9 @@ public class Extracter : MonoBehaviour
         itemGenerating = "empty";
         indicatorPosition = indicator.transform.position;
         indicatorY = indicator.transform.localScale.y;
-        // The key is built from the truncated coordinates joined with no separator, so position
-        // (1.7, 5.2, -3.9) gives EXTR_15-3.
-        keyCode = "EXTR_" + ((int)(transform.position.x)).ToString() + ((int)(transform.position.y)).ToString() + ((int)(transform.position.z)).ToString();
+        // The key is built from the truncated coordinates joined by underscores, so position
+        // (1.7, 5.2, -3.9) gives EXTR_1_5_-3.
+        keyCode = "EXTR_" + ((int)(transform.position.x)).ToString() + "_" + ((int)(transform.position.y)).ToString() + "_" + ((int)(transform.position.z)).ToString();
         Directory.CreateDirectory(Overlord.saveDirectory + "/Extracters");
         Load();
         UpdateDisp();

@@ -21,7 +21,7 @@ public class ResourceUser : MonoBehaviour
     void Start()
     {
         savePath = Overlord.saveDirectory + "/ResourceUsers";
-        keyCode = "RES_USE" + ((int)(transform.position.x)).ToString() + ((int)(transform.position.y)).ToString() + ((int)(transform.position.z)).ToString();
+        keyCode = "RES_USE" + ((int)(transform.position.x)).ToString() + "_" + ((int)(transform.position.y)).ToString() + "_" + ((int)(transform.position.z)).ToString();
         Directory.CreateDirectory(savePath);
         savePath = savePath + "/" + keyCode;
         Load();

@@ -29,13 +29,29 @@ public class MachineTests : GameTest
 
         Play("quit");
         Vector3 at = extracter.transform.position;
-        string file = SaveFile("Extracters/EXTR_" + (int)at.x + (int)at.y + (int)at.z);
+        string file = SaveFile("Extracters/EXTR_" + (int)at.x + "_" + (int)at.y + "_" + (int)at.z);
         Assert.Contains("\"itemGenerating\":\"stick\"", File.ReadAllText(file));
         Restart();
         Play("click continue", "wait 20");
         Assert.Equal("stick", Assert.Single(All<Extracter>()).itemGenerating);
         Play("look 0 -180", "hold 3 mouse 0");
         Assert.False(File.Exists(file));
+    }
+
+    [Fact]
+    public void ExtractersWhoseCoordinatesRunTogetherKeepTheirOwnState()
+    {
+        NewWorld();
+        BlockAt(1, -3, 12).Place("extracter");
+        BlockAt(1, -31, 2).Place("extracter");
+        Give("stick");
+        Equip("stick");
+        BlockAt(1, -3, 12).GetComponentInChildren<Extracter>().SetItem();
+        Play("quit");
+        Restart();
+        Play("click continue", "wait 20");
+        Assert.Equal("stick", BlockAt(1, -3, 12).GetComponentInChildren<Extracter>().itemGenerating);
+        Assert.Equal("empty", BlockAt(1, -31, 2).GetComponentInChildren<Extracter>().itemGenerating);
     }
 
     [Fact]
@@ -75,7 +91,7 @@ public class MachineTests : GameTest
         Assert.Equal(2, parts.Count(t => t.name.StartsWith("indicator") && t.gameObject.activeSelf));
         Play("quit");
         Vector3 at = reactor.transform.position;
-        Assert.Contains("\"stored\":[\"metal\",\"metal\"]", File.ReadAllText(SaveFile("ResourceUsers/RES_USE" + (int)at.x + (int)at.y + (int)at.z)));
+        Assert.Contains("\"stored\":[\"metal\",\"metal\"]", File.ReadAllText(SaveFile("ResourceUsers/RES_USE" + (int)at.x + "_" + (int)at.y + "_" + (int)at.z)));
     }
 
     [Fact]
