@@ -3,8 +3,8 @@
  * that item's BlockDetails value, and grows an indicator bar to show progress toward the next
  * drop. Its state is saved as JSON under a key built from its position; it is loaded in Start
  * before the display is built and then registered with SaveManager. When disabled, the machine
- * stops saving and deletes its file unless a save has run since Start, so a machine that was
- * removed leaves no data behind.
+ * stops saving, and it deletes its file when it was deactivated (removed) rather than destroyed
+ * with its scene, so a machine that was removed leaves no data behind.
  */
 using System.IO;
 using UnityEngine;
@@ -115,9 +115,9 @@ public class Extracter : MonoBehaviour
     void OnDisable()
     {
         SaveManager.Withdraw(new SaveManager.Save(this.Save));
-        // savedAlready is false from Start until Save runs, so the file is deleted only when no
-        // save happened during this machine's life.
-        if (File.Exists(dataPath) && !savedAlready) {
+        // A removed machine is deactivated, while one destroyed with its scene is still active
+        // here, so only a removed machine's file is deleted.
+        if (File.Exists(dataPath) && !gameObject.activeInHierarchy) {
             File.Delete(dataPath);
         }
     }

@@ -107,7 +107,7 @@ public class ResourceUser : MonoBehaviour
     void OnDisable()
     {
         SaveManager.Withdraw(new SaveManager.Save(this.Save));
-        if (File.Exists(savePath) && !savedAlready) {
+        if (File.Exists(savePath) && !gameObject.activeInHierarchy) {
             File.Delete(savePath);
         }
     }

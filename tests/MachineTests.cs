@@ -32,7 +32,7 @@ public class MachineTests : GameTest
         string file = SaveFile("Extracters/EXTR_" + (int)at.x + "_" + (int)at.y + "_" + (int)at.z);
         Assert.Contains("\"itemGenerating\":\"stick\"", File.ReadAllText(file));
         Restart();
-        Play("click continue", "wait 20");
+        Play("click continue", "wait 20", "key tab", "click menu", "click continue", "wait 20");
         Assert.Equal("stick", Assert.Single(All<Extracter>()).itemGenerating);
         Play("look 0 -180", "hold 3 mouse 0");
         Assert.False(File.Exists(file));
