@@ -27,7 +27,7 @@ public class HoveringEnemy : Enemy
         if(CanSeeTarget(transform)){
             Vector3 dir = target.transform.position - transform.position;
             if(dir.magnitude > speed){
-                dir.Normalize();
+                dir = dir.normalized * speed;
             }
             body.Move(dir * Time.deltaTime);
         }

@@ -123,7 +123,9 @@ public class EnemyTests : GameTest
         Vector3 me = Player.transform.position;
         Spawn(3, me + new Vector3(0, 0, 4));
         Enemy hoverer = Spawn(1, me + new Vector3(0, 3, -6)).GetComponent<Enemy>();
-        Play("wait 90");
+        Play("wait 9");
+        Assert.True(Vector3.Distance(hoverer.transform.position, me) < 6);
+        Play("wait 81");
         Assert.True(Player.GetHealth() < 10);
         Assert.True(Vector3.Distance(hoverer.transform.position, me) < 6);
         hoverer.InitializeHealth(1);
