@@ -43,6 +43,10 @@ public class ChasingEnemy : Enemy
         body.Move(new Vector3(0, Yvelocity, 0) * Time.deltaTime);
         //movement
         if(CanSeeTarget(eyeballs)) Move();
+        else {
+            jumping = false;
+            jetPackFlames.SetActive(false);
+        }
     }
     private void Move(){
         Vector3 lookat = new Vector3(target.transform.position.x, transform.position.y, target.transform.position.z);

@@ -102,6 +102,22 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
+    public void AChaserThatLosesSightMidJumpFallsBack()
+    {
+        NewWorld();
+        Vector3 me = Player.transform.position;
+        BlockAt(me.x, me.y - 0.5f, me.z + 2).Place("stone");
+        GameObject chaser = Spawn(0, me + new Vector3(0, 0.1f, 4));
+        GameObject flames = chaser.GetComponentsInChildren<Transform>().First(t => t.name == "jet pack flames").gameObject;
+        for (int i = 0; i < 30 && !flames.activeSelf; i++) Play("wait 1");
+        Assert.True(flames.activeSelf);
+        Player.transform.position = me + new Vector3(0, -6, 0);
+        Play("wait 40");
+        Assert.True(chaser.transform.position.y < me.y + 1);
+        Assert.False(flames.activeSelf);
+    }
+
+    [Fact]
     public void PlayerHitsAddScoreAndANightKillDropsLoot()
     {
         NewWorld();
