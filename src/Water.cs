@@ -54,9 +54,10 @@ public class Water : MonoBehaviour
     private void OnTriggerStay(Collider coll)
     {
         // Remembers the last player seen so OnDisable can clear that player's flag.
-        person = coll.gameObject.GetComponent<FirstPersonMovement>();
-        if (person != null)
+        FirstPersonMovement found = coll.gameObject.GetComponent<FirstPersonMovement>();
+        if (found != null)
         {
+            person = found;
             person.inWater = true;
         }
         Rigidbody rb = coll.gameObject.GetComponent<Rigidbody>();
@@ -75,10 +76,10 @@ public class Water : MonoBehaviour
 
     private void OnTriggerExit(Collider coll)
     {
-        person = coll.gameObject.GetComponent<FirstPersonMovement>();
-        if (person != null)
+        FirstPersonMovement found = coll.gameObject.GetComponent<FirstPersonMovement>();
+        if (found != null)
         {
-            person.inWater = false;
+            found.inWater = false;
         }
         ChasingEnemy enemy = coll.gameObject.GetComponent<ChasingEnemy>();
         if (enemy != null)

@@ -135,7 +135,12 @@ public class WorldTests : GameTest
         Assert.Equal("water1", BlockAt(13, 1, 3).typeName);
 
         Player.transform.position = new Vector3(5, 1.2f, 5);
+        Object.Instantiate(Prefabs.Enemies[0], Player.transform.position, Quaternion.identity);
         Play("wait 2");
         Assert.True(Player.GetComponent<FirstPersonMovement>().inWater);
+        BlockAt(5, 1, 5).Mine();
+        BlockAt(5, 2, 5).Mine();
+        Play("wait 2");
+        Assert.False(Player.GetComponent<FirstPersonMovement>().inWater);
     }
 }
