@@ -159,6 +159,8 @@ public class Miner : MonoBehaviour
                 } else {
                     interactableText.text = "";
                 }
+            } else {
+                interactableText.text = "";
             }
         } else {
             interactableText.text = "";

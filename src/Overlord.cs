@@ -161,7 +161,7 @@ public class Overlord : MonoBehaviour, PeriodicSaver
     }
     private void OnNightStart()
     {
-        if(secondsPerDay > minSecondsPerDay)
+        if(secondsPerDay - 30 >= minSecondsPerDay)
         {
             secondsPerDay -= 30;
             secondsPerNight += 30;
