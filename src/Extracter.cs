@@ -23,7 +23,6 @@ public class Extracter : MonoBehaviour
     private ExtracterData data;
     [SerializeField] private GameObject dispLoc;
     private GameObject dispMesh;
-    private bool savedAlready;
 
     void Start()
     {
@@ -40,7 +39,6 @@ public class Extracter : MonoBehaviour
         Load();
         UpdateDisp();
         SaveManager.Register(new SaveManager.Save(this.Save));
-        savedAlready = false;
     }
 
     // Update is called once per frame
@@ -93,7 +91,6 @@ public class Extracter : MonoBehaviour
         data.spawnTime = spawnTime;
         string json = JsonUtility.ToJson(data);
         File.WriteAllText(dataPath, json);
-        savedAlready = true;
     }
 
     private void UpdateDisp()

@@ -15,8 +15,6 @@ public class ResourceUser : MonoBehaviour
     private string savePath;
     private string keyCode;
 
-    private bool savedAlready;
-
     // Start is called before the first frame update
     void Start()
     {
@@ -29,7 +27,6 @@ public class ResourceUser : MonoBehaviour
         maxItems = indicators.Length;
         Refresh();
         SaveManager.Register(new SaveManager.Save(this.Save));
-        savedAlready = false;
     }
 
     // Update is called once per frame
@@ -87,7 +84,6 @@ public class ResourceUser : MonoBehaviour
         ResourceUserData data = new ResourceUserData() {stored = stored, delay = delay};
         string json = JsonUtility.ToJson(data);
         File.WriteAllText(savePath, json);
-        savedAlready = true;
     }
 
     void Load() 
