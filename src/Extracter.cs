@@ -38,7 +38,7 @@ public class Extracter : MonoBehaviour
         Directory.CreateDirectory(Overlord.saveDirectory + "/Extracters");
         Load();
         UpdateDisp();
-        SaveManager.Register(new SaveManager.Save(this.Save));
+        SaveManager.Register(Save);
     }
 
     // Update is called once per frame
@@ -111,7 +111,7 @@ public class Extracter : MonoBehaviour
 
     void OnDisable()
     {
-        SaveManager.Withdraw(new SaveManager.Save(this.Save));
+        SaveManager.Withdraw(Save);
         // A removed machine is deactivated, while one destroyed with its scene is still active
         // here, so only a removed machine's file is deleted.
         if (File.Exists(dataPath) && !gameObject.activeInHierarchy) {

@@ -28,7 +28,7 @@ public class Player : MonoBehaviour, PeriodicSaver
         // comes from the save file.
         maxHealth = health;
         Load();
-        SaveManager.Register(new SaveManager.Save(this.Save));
+        SaveManager.Register(Save);
     }
 
     // Update is called once per frame

@@ -26,7 +26,7 @@ public class ResourceUser : MonoBehaviour
         // The capacity is set after Load and equals the number of indicator objects.
         maxItems = indicators.Length;
         Refresh();
-        SaveManager.Register(new SaveManager.Save(this.Save));
+        SaveManager.Register(Save);
     }
 
     // Update is called once per frame
@@ -102,7 +102,7 @@ public class ResourceUser : MonoBehaviour
 
     void OnDisable()
     {
-        SaveManager.Withdraw(new SaveManager.Save(this.Save));
+        SaveManager.Withdraw(Save);
         if (File.Exists(savePath) && !gameObject.activeInHierarchy) {
             File.Delete(savePath);
         }

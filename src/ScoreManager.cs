@@ -23,7 +23,7 @@ public class ScoreManager : MonoBehaviour
             score = 0;
         }
 
-        SaveManager.Register(new SaveManager.Save(Save));
+        SaveManager.Register(Save);
     }   
 
     // Update is called once per frame
