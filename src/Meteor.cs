@@ -26,14 +26,12 @@ public class Meteor : MonoBehaviour
 
     private void OnCollisionEnter(Collision coll) 
     {
-        GameObject other = coll.gameObject;
-        Collide(other);
+        Collide(coll.gameObject);
     }
 
     private void OnTriggerEnter(Collider coll) 
     {
-        GameObject other = coll.gameObject;
-        Collide(other);
+        Collide(coll.gameObject);
     }
 
     private void Collide(GameObject hitObj) 

@@ -74,8 +74,8 @@ public class Spawner : MonoBehaviour
     public Block GetBlock(int x, int y, int z)
     {
         Debug.Log("requested Block Y: " + y.ToString());
-        Debug.Log("Requested Chunk Y of " + (chunksY - (int)y/5).ToString());
-        Chunk chunk = GetChunk((int)x/5, chunksY - (int)y/5, (int)z/5);
+        Debug.Log("Requested Chunk Y of " + (chunksY - y/5).ToString());
+        Chunk chunk = GetChunk(x/5, chunksY - y/5, z/5);
         if(chunk == null)
         {
             return null;

@@ -61,7 +61,7 @@ public class TerroristManager : MonoBehaviour
         lastLayer.Add(block);
         for(int i = 0; i < depth; i++)
         {
-            yield return new WaitForSeconds((float)0.1);
+            yield return new WaitForSeconds(0.1f);
             foreach(Block b in lastLayer)
             {
                 nextLayer.AddRange(BombShell(b));
