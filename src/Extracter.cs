@@ -104,7 +104,7 @@ public class Extracter : MonoBehaviour
         GameObject itemMeshes = itemGen.GetComponentInChildren<MeshUnifier>().meshRoot;
         Destroy(dispMesh);
         // The display is a fifth-scale clone with no rotation, parented to dispLoc.
-        dispMesh = Instantiate(itemMeshes, dispLoc.transform.position, new Quaternion(0, 0, 0, 1));
+        dispMesh = Instantiate(itemMeshes, dispLoc.transform.position, Quaternion.identity);
         dispMesh.transform.localScale /= 5;
         dispMesh.transform.SetParent(dispLoc.transform);
     }

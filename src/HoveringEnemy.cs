@@ -34,7 +34,7 @@ public class HoveringEnemy : Enemy
     }
     private float GetHeight(){
         RaycastHit hit;
-        if(Physics.Raycast(transform.position, transform.up * -1, out hit, Mathf.Infinity, -5, QueryTriggerInteraction.Collide)){
+        if(Physics.Raycast(transform.position, transform.up * -1, out hit, Mathf.Infinity, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Collide)){
             return hit.distance;
         }
         return -1;

@@ -82,7 +82,7 @@ public class Miner : MonoBehaviour
         // passed, even while paused.
         timeSinceLastAttack += Time.deltaTime;
         if(timeSinceLastAttack > cooldown) {
-            crosshairRotator.rot = new Vector3(0, 0, 0);
+            crosshairRotator.rot = Vector3.zero;
         }
         if (Overlord.paused) {
             return;
@@ -182,7 +182,7 @@ public class Miner : MonoBehaviour
             if (timeSinceLastAttack > cooldown) {
                 timeSinceLastAttack = 0;
                 cooldown = weapon.z;
-                crosshairRotator.transform.rotation = Quaternion.Euler(0, 0, 0);
+                crosshairRotator.transform.rotation = Quaternion.identity;
                 // The crosshair's rot is set to 180 divided by the cooldown, so a cooldown of 0.5
                 // gives 360 and a faster weapon gets a larger value.
                 crosshairRotator.rot = new Vector3(0, 180 / weapon.z, 0);
