@@ -3,12 +3,13 @@
  * belongs with the position at the same index, plus a nextID counter. Add appends to both lists so
  * they stay aligned.
  */
+using System.Collections.Generic;
 using UnityEngine;
 [System.Serializable]
 public class DropData
 {
-    public System.Collections.Generic.List<string> items = new System.Collections.Generic.List<string>();
-    public System.Collections.Generic.List<Vector3> positions = new System.Collections.Generic.List<Vector3>();
+    public List<string> items = new List<string>();
+    public List<Vector3> positions = new List<Vector3>();
     public int nextID;
 
     public DropData()

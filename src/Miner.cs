@@ -7,6 +7,7 @@
  * and the static instance let other scripts look up item prefabs by name and read the equipped
  * item, so this component's Start must run before those static calls.
  */
+using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 
@@ -16,8 +17,8 @@ public class Miner : MonoBehaviour
     /// Shared by every caller of GetBlock; Start fills it from instanceBlocks, so lookups need a
     /// Miner that has started.
     /// </summary>
-    private static System.Collections.Generic.List<GameObject> blocks;
-    public System.Collections.Generic.List<GameObject> instanceBlocks;
+    private static List<GameObject> blocks;
+    public List<GameObject> instanceBlocks;
     /// <summary>
     /// Holds an inventory item name, or the literal string "null" when the inventory is empty; the
     /// attack, place and hand-display code all test for that string.

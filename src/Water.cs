@@ -5,6 +5,8 @@
  * callbacks mark the player and chasing enemies as in water and push Rigidbodies upward. A cell
  * that finds no move clears isExposed and stops acting on later ticks.
  */
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class Water : MonoBehaviour
@@ -26,7 +28,7 @@ public class Water : MonoBehaviour
     /// <summary>
     /// A shared registry of live cells: each cell is added in Start and removed in OnDestroy.
     /// </summary>
-    private static System.Collections.Generic.List<Water> blocks = new System.Collections.Generic.List<Water>();
+    private static List<Water> blocks = new List<Water>();
 
     // Start is called before the first frame update
     void Start()
@@ -35,7 +37,7 @@ public class Water : MonoBehaviour
         StartCoroutine(WaterSpreadRoutine());
     }
 
-    System.Collections.IEnumerator WaterSpreadRoutine()
+    IEnumerator WaterSpreadRoutine()
     {
         while (true)
         {
