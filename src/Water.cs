@@ -28,12 +28,12 @@ public class Water : MonoBehaviour
     /// <summary>
     /// A shared registry of live cells: each cell is added in Start and removed in OnDestroy.
     /// </summary>
-    private static List<Water> blocks = new List<Water>();
+    private static List<Water> cells = new List<Water>();
 
     // Start is called before the first frame update
     void Start()
     {
-        blocks.Add(this);
+        cells.Add(this);
         StartCoroutine(WaterSpreadRoutine());
     }
 
@@ -50,7 +50,7 @@ public class Water : MonoBehaviour
 
     void OnDestroy()
     {
-        blocks.Remove(this);
+        cells.Remove(this);
     }
 
     private void OnTriggerStay(Collider coll)
